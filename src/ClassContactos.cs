@@ -253,9 +253,7 @@ namespace leerClientes
                 // e.g. ConParcela "P12" gives "P12001", then "P12002" and so on. Counters above
                 // 999 run to four digits, as in "P121000", because PadLeft never truncates.
                 Numero = (ConParcela.Trim() + num.ToString().PadLeft(3, '0'));
-                // Numero is placed into the Select filter unescaped, so a ConParcela containing a
-                // quote makes the filter expression fail to parse.
-                FiltroBase = DT.Select("ConCod='" + Numero + "'");
+                FiltroBase = DT.Select("ConCod='" + Numero.Replace("'", "''") + "'");
 
                 // The first counter with no matching row ends the loop, so a gap left by a deleted
                 // contact is reused before any higher number.
