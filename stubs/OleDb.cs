@@ -22,7 +22,6 @@ namespace System.Data.OleDb
         }
 
         public void Open() { Conexion.Open(); }
-        public void Close() { Conexion.Close(); }
         public void Dispose() { Conexion.Dispose(); }
         public DataTable GetSchema(string Coleccion) { return Conexion.GetSchema(Coleccion); }
     }
