@@ -117,7 +117,6 @@ namespace leerClientes
 
         private string[,] ISqlStr()
         {
-            string[,] ISql = new string[,] { };
             Subruti Su = new Subruti();
 
             // Each row holds a column name, its value as text and the field type that CampoTipo
@@ -135,9 +134,7 @@ namespace leerClientes
                                                                   { "ConParcela", ConParcela.ToString(), Su.CampoTipo(ConParcela.GetType().ToString()) },
                                                                   { "ConParentezco", ConParentezco.ToString(), Su.CampoTipo(ConParentezco.GetType().ToString()) }};
 
-            ISql = TablaQ;
-
-            return ISql;
+            return TablaQ;
         }
 
         public Boolean Elimina()
@@ -162,12 +159,11 @@ namespace leerClientes
         }
         private string DevuelveWere()
         {
-            Subruti Su = new Subruti();
             StringBuilder Wrt = new StringBuilder();
 
             // Single quotes are doubled so that a ConCod containing a quote stays inside the SQL
             // string literal.
-            Wrt.Append(" WHERE  ConCod='" + ConCod.ToString().Replace("'", "''") + "'");
+            Wrt.Append(" WHERE  ConCod='" + ConCod.Replace("'", "''") + "'");
 
             return Wrt.ToString();
         }
@@ -244,8 +240,6 @@ namespace leerClientes
             Int32 num = 1;
             string Numero = "";
             DataRow[] FiltroBase;
-
-            ConParcela.Trim();
 
             while (true)
             { 
@@ -338,7 +332,7 @@ namespace leerClientes
 
         private string DevuelveWere()
         {
-            return " WHERE CueCodigo='" + CueCodigo.ToString().Replace("'", "''") + "'";
+            return " WHERE CueCodigo='" + CueCodigo.Replace("'", "''") + "'";
         }
 
         public Boolean Elimina()
@@ -401,8 +395,6 @@ namespace leerClientes
 
         private string[,] ISqlStr(string Cual)
         {
-            string[,] ISql = new string[,] { };
-
             Subruti Su = new Subruti();
 
             string[,] TablaQ = new string[,] {   { "CueCodigo",CueCodigo.ToString(),Su.CampoTipo(CueCodigo.GetType().ToString()) },
@@ -414,9 +406,7 @@ namespace leerClientes
                                                                  { "CueFormaPago",CueFormaPago.ToString(),Su.CampoTipo(CueFormaPago.GetType().ToString()) } };
 
 
-            ISql = TablaQ;
-
-            return ISql;
+            return TablaQ;
         }
 
         public void LlenaClase()
