@@ -166,7 +166,7 @@ namespace leerClientes
         private string DevuelveWere(string Cual)
         {
         Subruti Sub = new Subruti();
-        System.Text.StringBuilder Cadena = new System.Text.StringBuilder();
+        StringBuilder Cadena = new StringBuilder();
         Cadena.Append(" WHERE  CODEANA="+CODEANA.ToString());
         if (Cual==Tipo.Documento.ToString())
         {
@@ -202,7 +202,6 @@ namespace leerClientes
         /// </summary>
         public string[,] ISqlStr()
         {
-            string[,] Matriz = new string[1, 0];
             Subruti Sub = new Subruti();
             // 23 matches the number of columns listed below. Adding a field means growing this
             // size and adding a row.
@@ -231,8 +230,7 @@ namespace leerClientes
             MatSql[21, 0] = "CODENOM"; MatSql[21, 1] = CODENOM.ToString(); MatSql[21, 2] = Sub.CampoTipo(CODENOM.GetType().ToString());
             MatSql[22, 0] = "CODEGLGR"; MatSql[22, 1] = CODEGLGR.ToString(); MatSql[22, 2] = Sub.CampoTipo(CODEGLGR.GetType().ToString());
 
-            Matriz = MatSql;
-            return Matriz;
+            return MatSql;
         }
         /// <summary>
         /// Sets InsUpd and Were as a side effect. Graba relies on this: UPDATE with the key filter
